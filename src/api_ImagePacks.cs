@@ -25,6 +25,7 @@ public class api_ImagePacks : MonoBehaviour
     public void GetImagePacks()
     {
         imagesDownloaded = 0;
+        images.Clear();
         // environment_name is passed along, but the request URL does not use it.
         GetAllImagePacks(globalConfigInstance.instance.gc.roomData.environment_name, GetAllImagePacksResponse);
     }
@@ -43,7 +44,7 @@ public class api_ImagePacks : MonoBehaviour
         // This fires before the image downloads begin, so listeners must not expect gotImages yet.
         gotImagePacks.Invoke();
         // Only the last pack is used. Its images field is a comma-separated list of file names.
-        // Names are appended and never cleared, so a second call adds duplicates.
+        // The list is cleared when a fetch starts, so a second call does not add duplicates.
         images.AddRange(imagePacks[imagePacks.Length - 1].images.Split(','));
 
         foreach (string i in images)

@@ -1,0 +1,82 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Video;
+using Xunit;
+
+/// <summary>
+/// The rules and error paths that the jobs rest on.
+/// </summary>
+public class RuleTests : GameTest
+{
+    [Fact]
+    public void WrongPasswordLoadsNothing()
+    {
+        Run("login ana@example.com wrong");
+        Assert.Contains("Login Failed", log.ToString());
+        Assert.Equal(("", null, null), (User.userID, User.accessToken, User.avatarID));
+        Assert.Empty(Find<categoriesLoader>().myCategoryObjs);
+    }
+
+    [Fact]
+    public void UnknownRoomCodeLeavesTheRoomData()
+    {
+        Run("guest Zoe", "join 4821", "join 9999");
+        Assert.Contains("Room Doesn't Exist", log.ToString());
+        Assert.Equal(("4821", "boardroom"), (Room.room_code, Room.environment_bundle));
+    }
+
+    [Fact]
+    public void GuestCreatesAGuestRoomAndEntersIt()
+    {
+        Run("guest Zoe", "create 0");
+        Assert.Equal(("GUEST", 1, "4822"), (Stored("rooms").Last().user, Stored("rooms").Last().environment, Stored("rooms").Last().room_code));
+        Assert.Equal("4822", Room.room_code);
+        Assert.True(Find<generalUtilities>().inRoom);
+    }
+
+    [Fact]
+    public void StaffKeepTheirUserIdAsAvatar()
+    {
+        Find<api_Avatar>().ralrolorStaffUserIDs.Add("1");
+        Run("login ana@example.com ana-pass");
+        Assert.Equal("1", User.avatarID);
+    }
+
+    [Fact]
+    public void EscapeOutsideARoomDoesNothing()
+    {
+        EnterRoom();
+        Run("leave", "key Escape");
+        Assert.False(Find<escapeKeyManager>().menuShowing);
+        Assert.True(LocalCamera.GetComponent<Camera>().enabled);
+    }
+
+    [Fact]
+    public void MovementStopsTwoUnitsBeforeAWall()
+    {
+        EnterRoom();
+        Run("hold D 200", "hold W 200");
+        // The wall's face is at x 4.9 and the screen's at z 7.9; a step of 0.05 is taken while
+        // what is ahead is more than 2 away.
+        Assert.InRange(GameObject.Find("localUser").transform.position.x, 2.85f, 2.96f);
+        Assert.InRange(GameObject.Find("localUser").transform.position.z, 5.85f, 5.96f);
+    }
+
+    [Fact]
+    public void ClickWithoutPcClickInteractionDoesNothing()
+    {
+        EnterRoom();
+        Find<interactable>().myInteractions.Clear();
+        Run("click");
+        Assert.False(Find<VideoPlayer>().isPlaying);
+    }
+
+    [Fact]
+    public void SecondRoomEntryDoesNotDoubleTheSlides()
+    {
+        EnterRoom();
+        Run("leave", "join 4821");
+        Assert.Equal(2, Find<api_ImagePacks>().images.Count);
+        Assert.All(Object.FindObjectsOfType<presentationBoardController>(), b => Assert.Equal(2, b.mySlides.Count));
+    }
+}
