@@ -55,7 +55,7 @@ public class RuleTests : GameTest
     public void MovementStopsTwoUnitsBeforeAWall()
     {
         EnterRoom();
-        Run("hold D 200", "hold W 200");
+        Run("hold W 200", "hold D 200");
         // The wall's face is at x 4.9 and the screen's at z 7.9; a step of 0.05 is taken while
         // what is ahead is more than 2 away.
         Assert.InRange(GameObject.Find("localUser").transform.position.x, 2.85f, 2.96f);
