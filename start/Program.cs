@@ -188,7 +188,7 @@ public static class Program
             case RealtimeAvatarVoice voice:
                 return "voice " + (voice.mute ? "muted" : "on") + " level " + voice.voiceVolume.ToString(CultureInfo.InvariantCulture);
             case MeshRenderer renderer:
-                return "colour " + renderer.material.color.r.ToString("F2", CultureInfo.InvariantCulture) + " " + renderer.material.color.g.ToString("F2", CultureInfo.InvariantCulture) + " " + renderer.material.color.b.ToString("F2", CultureInfo.InvariantCulture);
+                return string.Format(CultureInfo.InvariantCulture, "colour {0:F2} {1:F2} {2:F2}", renderer.material.color.r, renderer.material.color.g, renderer.material.color.b);
             case Collider collider:
                 return collider.GetType().Name;
             case generalUtilities utilities:
