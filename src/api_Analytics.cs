@@ -14,9 +14,8 @@ public class api_Analytics : MonoBehaviour
     {
         GameObject tempReq = new GameObject();
         httpRequest req = tempReq.AddComponent<httpRequest>();
-        // The value is put inside the JSON body as it is, so quotes or backslashes in it change
-        // the JSON that gets sent.
-        req.Post("https://api.example:3001/analytics", globalConfigInstance.instance.gc.userData.accessToken, "[{\"data\":\"" + analytics + "\"}]", analyticsResponsePass, analyticsResponseFail, tempReq);
+        // The body is [{"data":analytics}], with the value escaped as a JSON string.
+        req.Post("https://api.example:3001/analytics", globalConfigInstance.instance.gc.userData.accessToken, JsonConvert.SerializeObject(new[] { new { data = analytics } }), analyticsResponsePass, analyticsResponseFail, tempReq);
     }
 
     public void analyticsResponsePass(string s, GameObject obj)

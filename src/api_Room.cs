@@ -71,9 +71,14 @@ public class api_Room : MonoBehaviour
         Debug.Log(inpRoomCodePopUp.text);
         myRoomCodeManager.inpRoomCode = roomCode;
         inpRoomCodePopUp.text = "";
-        // Room codes must parse as int. Blank or non-numeric input throws here, and no request is
-        // sent.
-        GetRoomByRoomCode(int.Parse(myRoomCodeManager.inpRoomCode), GetRoomByRoomCodeResponse);
+        // Room codes must parse as int. Blank or non-numeric input sends no request.
+        int code;
+        if (!int.TryParse(myRoomCodeManager.inpRoomCode, out code))
+        {
+            Debug.Log("Room Doesn't Exist");
+            return;
+        }
+        GetRoomByRoomCode(code, GetRoomByRoomCodeResponse);
     }
 
     public void GetRoomByRoomCode(int roomCode, System.Action<string, GameObject> response)
@@ -122,11 +127,14 @@ public class api_Room : MonoBehaviour
         req.Get("https://api.example:3001/guest_room/" + environment, response, tempReq);
     }
     /// <summary>
-    /// The response is only logged. Global room data is not updated before gotRoom fires.
+    /// The response is the bare room code. It is applied to the global room data before gotRoom fires.
     /// </summary>
     public void GenerateGuestRoomCodeResponse(string s, GameObject obj)
     {
         Debug.Log(s);
+        globalConfigInstance.instance.gc.roomData.room_code = s;
+        myRoomCodeManager.inpRoomCode = s;
+        myRoomCodeManager.inpRoomCodeBox.text = "rooms.example/" + s;
         Destroy(obj);
         gotRoom.Invoke();
     }

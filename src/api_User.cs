@@ -47,7 +47,12 @@ public class api_User : MonoBehaviour
         users = JsonConvert.DeserializeObject<userParser[]>(s);
         Destroy(obj);
 
-        // This throws if no user matches the email. api_Avatar parses this ID as an int.
+        // No matching user ends the loading display. api_Avatar parses this ID as an int.
+        if (users.Length == 0)
+        {
+            FindObjectOfType<loadingManager>().finishLoading();
+            return;
+        }
         globalConfigInstance.instance.gc.userData.userID = users[0].id.ToString();
         globalConfigInstance.instance.gc.userData.userName = users[0].fullname;
         globalConfigInstance.instance.gc.userData.userEmail = users[0].email;

@@ -29,9 +29,15 @@ public class categoryUpdater : MonoBehaviour
     {
         downloader = new FileDownloader();
         // These are static events, so every button gets every completion. Each one reloads its own
-        // thumbnail file, whichever download finished.
+        // thumbnail file once that file is there, whichever download finished.
         FileDownloader.onComplete += OnDownloadComplete;
         FileDownloader.onProgress += OnProgress;
+    }
+
+    void OnDestroy()
+    {
+        FileDownloader.onComplete -= OnDownloadComplete;
+        FileDownloader.onProgress -= OnProgress;
     }
 
     public void loadPanel()
@@ -65,7 +71,7 @@ public class categoryUpdater : MonoBehaviour
 
     private void OnDownloadComplete(DownloadEvent e)
     {
-        if (e.status == DownloadStatus.Completed)
+        if (e.status == DownloadStatus.Completed && File.Exists(Application.persistentDataPath + "/" + thumbnail))
         {
             var webBytes = File.ReadAllBytes(Application.persistentDataPath + "/" + thumbnail);
             Texture2D _src = new Texture2D(64, 64, TextureFormat.ARGB32, false);

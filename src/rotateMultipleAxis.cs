@@ -13,9 +13,9 @@ public class rotateMultipleAxis : MonoBehaviour
     {
         // Amounts are degrees per frame. At 60 fps, a value of 1 gives 60 degrees per second on
         // that axis.
-        transform.Rotate(transform.up, upAmt);
-        transform.Rotate(transform.right, rightAmt);
-        transform.Rotate(transform.forward, forwardAmt);
+        transform.Rotate(Vector3.up, upAmt);
+        transform.Rotate(Vector3.right, rightAmt);
+        transform.Rotate(Vector3.forward, forwardAmt);
 
     }
 }

@@ -30,10 +30,16 @@ public class singleEnvironmentUpdater : MonoBehaviour
     {
         downloader = new LargeFileDownloader.FileDownloader();
         // onComplete and onProgress are static, so every card's handler runs for every download.
-        // Each handler checks only its own thumbnail file.
+        // Each handler checks only its own thumbnail file. OnDestroy removes them.
         LargeFileDownloader.FileDownloader.onComplete += OnDownloadComplete;
         LargeFileDownloader.FileDownloader.onProgress += OnProgress;
 
+    }
+
+    void OnDestroy()
+    {
+        LargeFileDownloader.FileDownloader.onComplete -= OnDownloadComplete;
+        LargeFileDownloader.FileDownloader.onProgress -= OnProgress;
     }
 
 
@@ -158,6 +164,8 @@ public class singleEnvironmentUpdater : MonoBehaviour
         // An empty JSON array means no room was created.
         if (s == "[]")
         {
+            Object.FindObjectOfType<loadingManager>().finishLoading();
+            mainUI.SetActive(true);
             Debug.Log("Room Creation Failed");
             Destroy(obj);
         }
@@ -183,8 +191,9 @@ public class singleEnvironmentUpdater : MonoBehaviour
 
     public void roomResponseFail(string s, GameObject obj)
     {
-        // Ends the loading display started in createRoom.
+        // Ends the loading display started in createRoom, and shows the main UI that it hid.
         Object.FindObjectOfType<loadingManager>().finishLoading();
+        mainUI.SetActive(true);
         Debug.Log("Room Creation Failed");
         Destroy(obj);
     }

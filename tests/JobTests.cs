@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Michsky.UI.Zone;
@@ -88,11 +89,12 @@ public class JobTests : GameTest
     public void J09_GuestRoomCodeIsGenerated()
     {
         Run("guest Zoe");
-        int raised = 0;
-        Find<api_Room>().gotRoom.AddListener(() => raised++);
+        List<string> raisedWith = new List<string>();
+        Find<api_Room>().gotRoom.AddListener(() => raisedWith.Add(Room.room_code));
         Run("guestroom 3");
-        Assert.Equal(("GUEST", 3), (Stored("rooms").Last().user, Stored("rooms").Last().environment));
-        Assert.Equal(1, raised);
+        Assert.Equal(("GUEST", 3, "4822"), (Stored("rooms").Last().user, Stored("rooms").Last().environment, Stored("rooms").Last().room_code));
+        Assert.Equal(new[] { "4822" }, raisedWith);
+        Assert.Equal("rooms.example/4822", Find<roomCodeManager>().inpRoomCodeBox.text);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.Video;
 using Xunit;
@@ -15,6 +16,46 @@ public class RuleTests : GameTest
         Assert.Contains("Login Failed", log.ToString());
         Assert.Equal(("", null, null), (User.userID, User.accessToken, User.avatarID));
         Assert.Empty(Find<categoriesLoader>().myCategoryObjs);
+    }
+
+    [Fact]
+    public void UnknownUserEndsTheLoading()
+    {
+        Find<login>().userEmail = "nobody@example.com";
+        Find<api_User>().GetUserProfile();
+        Engine.RunUntilIdle();
+        Assert.False(Find<loadingManager>().loadingScreen.activeSelf);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void ACategoryIconThatFailsLeavesTheOtherThumbnails()
+    {
+        server.List("env_categories").Add(new JsonObject { ["id"] = 3, ["title"] = "Events", ["description"] = "Talks.", ["icon"] = "events.png" });
+        Run("guest Zoe");
+        Assert.All(Find<environmentUpdater>().environmentObjects, o => Assert.NotNull(o.GetComponent<singleEnvironmentUpdater>().envThumbnail.sprite));
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void SigningInAgainReleasesTheOldButtonsAndCards()
+    {
+        Run("login ana@example.com ana-pass", "login ana@example.com ana-pass", "frames 2");
+        // The bundle downloader, two category buttons and the two cards of the shown panel.
+        Assert.Equal(5, LargeFileDownloader.FileDownloader.onComplete.GetInvocationList().Length);
+    }
+
+    [Fact]
+    public void FailedRoomCreationShowsTheLobbyAgain()
+    {
+        Run("login ana@example.com ana-pass");
+        server.List("environments").RemoveAt(1);
+        Run("create 1");
+        Assert.Equal((false, true), (Find<loadingManager>().loadingScreen.activeSelf, GameObject.Find("mainUI") != null));
+        User.accessToken = "expired";
+        Run("create 0");
+        Assert.Equal((false, true), (Find<loadingManager>().loadingScreen.activeSelf, GameObject.Find("mainUI") != null));
+        Assert.Equal(2, log.ToString().Split("Room Creation Failed").Length - 1);
     }
 
     [Fact]

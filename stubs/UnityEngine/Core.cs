@@ -300,6 +300,13 @@ namespace UnityEngine
             }
             foreach (Object o in destroyed.Distinct().ToList())
             {
+                foreach (Component c in (o is GameObject d ? Tree(d).SelectMany(t => t.components) : new[] { o }.OfType<Component>()).ToList())
+                {
+                    if (c.awoken)
+                    {
+                        Send(c, "OnDestroy");
+                    }
+                }
                 if (o is GameObject g)
                 {
                     g.transform.parentTransform?.children.Remove(g.transform);

@@ -82,8 +82,13 @@ public class GameServer
             {
                 return Results.Unauthorized();
             }
-            JsonNode room = server.NewRoom(owner, (int)(await Body(request))[0]["environment"]);
-            return Json(new JsonArray(server.Room(room)));
+            int environment = (int)(await Body(request))[0]["environment"];
+            // No room is made for an environment that is no longer listed.
+            if (!server.List("environments").Any(e => (int)e["id"] == environment))
+            {
+                return Json(new JsonArray());
+            }
+            return Json(new JsonArray(server.Room(server.NewRoom(owner, environment))));
         });
         app.MapMethods("/guest_room/{id}", new[] { "GET", "POST" }, (int id) => Results.Text((string)server.NewRoom("GUEST", id)["room_code"]));
         app.MapGet("/objects/{bundle}", (string bundle) =>
