@@ -300,29 +300,33 @@ namespace UnityEngine
             }
             foreach (Object o in destroyed.Distinct().ToList())
             {
-                foreach (Component c in (o is GameObject d ? Tree(d).SelectMany(t => t.components) : new[] { o }.OfType<Component>()).ToList())
-                {
-                    if (c.awoken)
-                    {
-                        Send(c, "OnDestroy");
-                    }
-                }
                 if (o is GameObject g)
                 {
                     g.transform.parentTransform?.children.Remove(g.transform);
                     foreach (GameObject t in Tree(g).ToList())
                     {
+                        t.components.ToList().ForEach(Destroyed);
                         t.inScene = false;
                         objects.Remove(t);
                     }
                 }
                 else if (o is Component c)
                 {
+                    Destroyed(c);
                     c.gameObject.components.Remove(c);
                 }
             }
             destroyed.Clear();
             coroutines.RemoveAll(c => !c.owner.gameObject.inScene);
+        }
+
+        /// <summary>As the engine does, OnDestroy goes only to components that have been awake.</summary>
+        static void Destroyed(Component c)
+        {
+            if (c.awoken)
+            {
+                Send(c, "OnDestroy");
+            }
         }
 
         /// <summary>Runs frames until no request or download has been pending for two frames (bounded).</summary>
