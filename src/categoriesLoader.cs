@@ -52,7 +52,7 @@ public class categoriesLoader : MonoBehaviour
         int c = -1;
         foreach (environmentCatParser e in myCategories.environmentCats)
         {
-            GameObject newItem = (GameObject)Instantiate(newCategoryButton);
+            GameObject newItem = Instantiate(newCategoryButton);
             newItem.GetComponent<TooltipContent>().title = e.title;
             newItem.GetComponent<TooltipContent>().description = e.description;
             myCategoryObjs.Add(newItem);
@@ -72,7 +72,7 @@ public class categoriesLoader : MonoBehaviour
             newItem.transform.parent = transform;
             newItem.transform.localScale = new Vector3(1,1,1);
             
-            GameObject newPanel = (GameObject)Instantiate(newCategoryPanelPrefab);
+            GameObject newPanel = Instantiate(newCategoryPanelPrefab);
             newPanel.transform.name = e.title;
             myCategoryPanelObjs.Add(newPanel);
             // Setting parent directly keeps world position. localScale is reset to 1 right after.

@@ -45,7 +45,7 @@ public class environmentUpdater : MonoBehaviour
         {
             if(e.env_category == myCat)
             {
-                GameObject newItem = (GameObject)Instantiate(environmentPrefab);
+                GameObject newItem = Instantiate(environmentPrefab);
                 environmentObjects.Add(newItem);
                 newItem.transform.parent = panelList.transform;
                 newItem.transform.localScale = new Vector3(1, 1, 1);

@@ -31,9 +31,9 @@ public class pcMovementController : MonoBehaviour
 
         // Step for this frame: at speed 2.5 and full input over a 0.02 s frame, this is 0.05 units
         // along the camera's forward.
-        Vector3 _camFwd = (myCamera.transform.forward * normalMoveSpeed * (float)myInputManager.jlGetInput("Vertical").inputValue) * Time.deltaTime;
+        Vector3 _camFwd = (myCamera.transform.forward * normalMoveSpeed * myInputManager.jlGetInput("Vertical").inputValue) * Time.deltaTime;
 
-        Vector3 _camS = (myCamera.transform.right * normalMoveSpeed * (float)myInputManager.jlGetInput("Horizontal").inputValue) * Time.deltaTime;
+        Vector3 _camS = (myCamera.transform.right * normalMoveSpeed * myInputManager.jlGetInput("Horizontal").inputValue) * Time.deltaTime;
 
         Debug.DrawRay(transform.position, _camFwd, Color.red);
 

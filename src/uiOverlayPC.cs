@@ -9,8 +9,7 @@ public class uiOverlayPC : MonoBehaviour
     void Start()
     {
         // Read once at start, so later changes to the room code are not shown.
-        string roomCode = globalConfigInstance.instance.gc.roomData.room_code;
-        roomCodeOverlay.text = "Room Code: " + roomCode;
+        roomCodeOverlay.text = "Room Code: " + globalConfigInstance.instance.gc.roomData.room_code;
     }
 
     public void enableRemoteDesktopUI()

@@ -26,6 +26,11 @@ namespace UnityEngine
             return Engine.Clone((GameObject)original);
         }
 
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Instantiate((Object)original);
+        }
+
         public static T FindObjectOfType<T>() where T : Object
         {
             return FindObjectsOfType<T>().FirstOrDefault();
