@@ -18,16 +18,15 @@ public class api_Announcements : MonoBehaviour
     public void GetAnnouncements()
     {
         FindObjectOfType<loadingManager>().updateLoadingText("DOWNLOADING ANNOUNCMENTS");
-        // The "ById" name does not mean an id is sent. The request asks for every announcement.
-        GetAnnouncementById(GetAnnouncementByIdResponse);
+        GetAllAnnouncements(GetAllAnnouncementsResponse);
     }
-    public void GetAnnouncementById(System.Action<string, GameObject> response)
+    public void GetAllAnnouncements(System.Action<string, GameObject> response)
     {
         GameObject tempReq = new GameObject();
         httpRequest req = tempReq.AddComponent<httpRequest>();
         req.Get("https://api.example:3001/announcements", response, tempReq);
     }
-    public void GetAnnouncementByIdResponse(string s, GameObject obj)
+    public void GetAllAnnouncementsResponse(string s, GameObject obj)
     {
         Debug.Log(s);
         // The array is replaced before the event fires, so listeners always read the new list.

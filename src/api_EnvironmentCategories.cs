@@ -19,15 +19,15 @@ public class api_EnvironmentCategories : MonoBehaviour
     public void GetEnvironmentCats()
     {
         FindObjectOfType<loadingManager>().updateLoadingText("DOWNLOADING ENVIRONMENT CATEGORIES");
-        GetEnvironmentCatById(GetEnvironmentCatByIdResponse);
+        GetAllEnvironmentCats(GetAllEnvironmentCatsResponse);
     }
-    public void GetEnvironmentCatById(System.Action<string, GameObject> response)
+    public void GetAllEnvironmentCats(System.Action<string, GameObject> response)
     {
         GameObject tempReq = new GameObject();
         httpRequest req = tempReq.AddComponent<httpRequest>();
         req.Get("https://api.example:3001/env_categories", response, tempReq);
     }
-    public void GetEnvironmentCatByIdResponse(string s, GameObject obj)
+    public void GetAllEnvironmentCatsResponse(string s, GameObject obj)
     {
         Debug.Log(s);
         // Listeners read environmentCats directly, so it must be assigned before the event below

@@ -19,15 +19,15 @@ public class api_Environments : MonoBehaviour
     public void GetEnvironments()
     {
         FindObjectOfType<loadingManager>().updateLoadingText("DOWNLOADING AVAILABLE ENVIRONMENTS");
-        GetEnvironmentById(GetEnvironmentByIdResponse);
+        GetAllEnvironments(GetAllEnvironmentsResponse);
     }
-    public void GetEnvironmentById(System.Action<string, GameObject> response)
+    public void GetAllEnvironments(System.Action<string, GameObject> response)
     {
         GameObject tempReq = new GameObject();
         httpRequest req = tempReq.AddComponent<httpRequest>();
         req.Get("https://api.example:3001/environments", response, tempReq);
     }
-    public void GetEnvironmentByIdResponse(string s, GameObject obj)
+    public void GetAllEnvironmentsResponse(string s, GameObject obj)
     {
         Debug.Log(s);
         // The whole array is replaced. Panels built from the earlier array are only refreshed when
