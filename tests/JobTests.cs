@@ -15,7 +15,7 @@ using Xunit;
 public class JobTests : GameTest
 {
     [Fact]
-    public void J01_SignInLoadsProfileAndAvatar()
+    public void SignInLoadsProfileAndAvatar()
     {
         Run("login ana@example.com ana-pass");
         Assert.Equal(("1", "Ana Lima", "ana@example.com", "token-1"), (User.userID, User.userName, User.userEmail, User.accessToken));
@@ -23,7 +23,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J02_GuestUsesSharedAvatarWithoutProfile()
+    public void GuestUsesSharedAvatarWithoutProfile()
     {
         Run("guest Zoe");
         Assert.Equal(("GUEST", "Zoe", "99000000"), (User.userID, User.userName, User.avatarID));
@@ -31,7 +31,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J03_AnnouncementsFollowTheAvatar()
+    public void AnnouncementsFollowTheAvatar()
     {
         Run("guest Zoe");
         Assert.Equal(new[] { "Welcome", "Maintenance" }, Find<api_Announcements>().announcements.Select(a => a.title));
@@ -39,7 +39,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J04_CategoryButtonsOpenTheirPanel()
+    public void CategoryButtonsOpenTheirPanel()
     {
         Run("guest Zoe");
         categoriesLoader loader = Find<categoriesLoader>();
@@ -51,7 +51,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J05_PanelsListTheirEnvironments()
+    public void PanelsListTheirEnvironments()
     {
         Run("guest Zoe");
         singleEnvironmentUpdater[] cards = Find<environmentUpdater>().environmentObjects.Select(o => o.GetComponent<singleEnvironmentUpdater>()).ToArray();
@@ -60,7 +60,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J06_SignedInUserCreatesARoomAndEntersIt()
+    public void SignedInUserCreatesARoomAndEntersIt()
     {
         Run("login ana@example.com ana-pass", "create 1");
         StoredRow created = Stored("rooms").Last();
@@ -70,7 +70,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J07_JoinByCodeCopiesTheRoomAndFetchesTheBundle()
+    public void JoinByCodeCopiesTheRoomAndFetchesTheBundle()
     {
         Run("guest Zoe", "join 4821");
         Assert.Equal(("ana@example.com", 1, "Board Room", "boardroom"), (Room.user, Room.environment, Room.environment_name, Room.environment_bundle));
@@ -79,14 +79,14 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J08_OwnRoomIsFoundByEmail()
+    public void OwnRoomIsFoundByEmail()
     {
         Run("login ana@example.com ana-pass", "myroom");
         Assert.Equal("4821", Room.room_code);
     }
 
     [Fact]
-    public void J09_GuestRoomCodeIsGenerated()
+    public void GuestRoomCodeIsGenerated()
     {
         Run("guest Zoe");
         List<string> raisedWith = new List<string>();
@@ -98,7 +98,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_EnteringTheRoom()
+    public void EnteringTheRoom()
     {
         EnterRoom();
         Assert.True(Find<generalUtilities>().inRoom);
@@ -109,7 +109,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_ObjectsAreMadeFromTheirPrefabs()
+    public void ObjectsAreMadeFromTheirPrefabs()
     {
         EnterRoom();
         GameObject[] objects = GameObject.FindGameObjectsWithTag("object");
@@ -118,7 +118,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_LastImagePackBecomesTheSlides()
+    public void LastImagePackBecomesTheSlides()
     {
         EnterRoom();
         presentationBoardController board = Find<presentationBoardController>();
@@ -127,7 +127,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_LeavingPostsTheDisconnect()
+    public void LeavingPostsTheDisconnect()
     {
         EnterRoom();
         Run("leave");
@@ -136,7 +136,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_EscapeTogglesTheMenuAndTheLocalView()
+    public void EscapeTogglesTheMenuAndTheLocalView()
     {
         EnterRoom();
         Run("key Escape");
@@ -151,7 +151,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_MuteKeyStatusAndVoiceIcon()
+    public void MuteKeyStatusAndVoiceIcon()
     {
         EnterRoom();
         Run("key M");
@@ -166,7 +166,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_KeysMoveAlongTheCamera()
+    public void KeysMoveAlongTheCamera()
     {
         EnterRoom();
         Run("hold W 10", "hold A 20");
@@ -175,7 +175,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J17_ClickOnTheScreenPlaysIt()
+    public void ClickOnTheScreenPlaysIt()
     {
         EnterRoom();
         Run("click");
@@ -184,7 +184,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J18_VideoAndMusicTakeTurns()
+    public void VideoAndMusicTakeTurns()
     {
         EnterRoom();
         videoPlayerControls video = Find<videoPlayerControls>();
@@ -197,7 +197,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J19_RemoteCopiesTurnOffLocalParts()
+    public void RemoteCopiesTurnOffLocalParts()
     {
         EnterRoom();
         GameObject remote = GameObject.Find("remoteUser");
@@ -209,7 +209,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J20_RemoteDesktopMouseAndQuit()
+    public void RemoteDesktopMouseAndQuit()
     {
         EnterRoom();
         Run("remote");
@@ -221,7 +221,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J21_SlidesRiseWaitFadeAndWrap()
+    public void SlidesRiseWaitFadeAndWrap()
     {
         EnterRoom();
         GameObject[] slides = Find<slideAnimator>().mySlides;
@@ -235,7 +235,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J22_PropsMove()
+    public void PropsMove()
     {
         EnterRoom();
         Transform spinner = GameObject.Find("spinner").transform, joint = GameObject.Find("joint").transform;
