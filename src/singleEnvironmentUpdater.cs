@@ -164,10 +164,7 @@ public class singleEnvironmentUpdater : MonoBehaviour
         // An empty JSON array means no room was created.
         if (s == "[]")
         {
-            Object.FindObjectOfType<loadingManager>().finishLoading();
-            mainUI.SetActive(true);
-            Debug.Log("Room Creation Failed");
-            Destroy(obj);
+            roomResponseFail(s, obj);
         }
         else
         {
